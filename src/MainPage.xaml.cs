@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using Coding4Fun.Phone.Controls;
 using Microsoft.Phone.Controls;
 using System.Windows.Shapes;
@@ -35,6 +34,9 @@ namespace MyPaint
 
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
+            // Loaded is raised again each time the page is shown (after Back), so the finger
+            // handlers are attached once only.
+            this.Loaded -= PhoneApplicationPage_Loaded;
             //添加拖动画笔事件
             this.paint.MouseMove += new System.Windows.Input.MouseEventHandler(FingerMove);
             //添加离开画笔事件

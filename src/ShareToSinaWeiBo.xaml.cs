@@ -7,7 +7,6 @@ using System.IO.IsolatedStorage;
 using System.IO;
 using System.Windows.Media.Imaging;
 using WeiboSdk;
-using Microsoft.Phone.Tasks;
 
 namespace MyPaint
 {

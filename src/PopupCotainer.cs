@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MyPaint
+{
+    /// <summary>
+    /// Hosts popup content; PopupManager.CloseMeAsPopup closes it from inside.
+    /// </summary>
+    public class PopupCotainer : UserControl
+    {
+        public void Close()
+        {
+            this.Visibility = System.Windows.Visibility.Collapsed;
+        }
+    }
+}
