@@ -62,7 +62,8 @@ namespace WeiboSdk
                     using (var picture = store.OpenFile(cmd.picPath, FileMode.Open, FileAccess.Read))
                     using (var file = File.Create(Path.Combine("WeiboPosts", n + ".jpg")))
                         picture.CopyTo(file);
-                    response = new SdkResponse { errCode = SdkErrCode.SdkErrCodeSuccess, content = "post " + n };
+                    response.errCode = SdkErrCode.SdkErrCodeSuccess;
+                    response.content = "post " + n;
                 }
             }
             callback(requestType, response);
