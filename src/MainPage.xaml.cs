@@ -241,7 +241,10 @@ namespace MyPaint
             }
             else
             {
-                MessageBox.Show("发生未知错误.");
+                Deployment.Current.Dispatcher.BeginInvoke(() =>
+                {
+                    MessageBox.Show("发生未知错误.");
+                });
             }
         }
     }

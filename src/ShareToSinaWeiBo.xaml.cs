@@ -21,12 +21,12 @@ namespace MyPaint
         {
             var weibo = textBox1.Text;
             var widbolen = Convert.ToInt32(weibo.Trim().Length);
-            // Length is checked on the trimmed text, so whitespace-only input is rejected, but the
-            // untrimmed text is what gets sent.
+            // Length is checked on the trimmed text, so whitespace-only input is rejected, and the
+            // trimmed text is what gets sent.
             if (widbolen <= 0)
             {
                 MessageBox.Show("请保证您的微博包含有效信息。", "错误", MessageBoxButton.OK);
-            }else if (widbolen >= 140)
+            }else if (widbolen > 140)
             {
                 MessageBox.Show("微博信息量超出字符长度限制。", "错误", MessageBoxButton.OK);
             }
@@ -35,7 +35,7 @@ namespace MyPaint
                 var sdkNE = new SdkNetEngine();
                 cmdUploadPic cmdSendMessage = new cmdUploadPic
                 {
-                    messageText = weibo,
+                    messageText = weibo.Trim(),
                     picPath = "HipHopPaintTemp.jpg",
                     acessToken=App.AccessToken
                 };              
@@ -70,7 +70,7 @@ namespace MyPaint
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
             BitmapImage bi1 = new BitmapImage();
-            bi1.CreateOptions = BitmapCreateOptions.BackgroundCreation;
+            bi1.CreateOptions = BitmapCreateOptions.None;
             using (IsolatedStorageFile isoStore2 = IsolatedStorageFile.GetUserStoreForApplication())
             {
                 // FileMode.Open throws if the saved drawing is missing.

@@ -43,7 +43,7 @@ namespace System.Windows.Media.Imaging
             => bitmap.bitmap.Encode(targetStream, SKEncodedImageFormat.Jpeg, quality);
     }
 
-    public enum BitmapCreateOptions { None, BackgroundCreation }
+    public enum BitmapCreateOptions { None }
 
     public class BitmapImage : ImageSource
     {

@@ -173,11 +173,11 @@ public class AppTests
         var text = Find<TextBox>(app, "textBox1");
         text.Text = " \n ";
         Run(app, "tap button1");
-        text.Text = new string('涂', 140);
+        text.Text = new string('涂', 141);
         Run(app, "tap button1");
         Assert.Contains("错误: 请保证您的微博包含有效信息。\n错误: 微博信息量超出字符长度限制。", output.ToString());
 
-        text.Text = new string('涂', 139);
+        text.Text = new string('涂', 140);
         Run(app, "tap button1");
         Assert.Contains("SERVER_OUT: invalid access token", output.ToString());
         Assert.True(Find<Button>(app, "button1").IsEnabled);
