@@ -19,8 +19,8 @@ namespace MyPaint
 
         private void button1_Click(object sender, RoutedEventArgs e)
         {
-            var weibo = textBox1.Text;
-            var widbolen = Convert.ToInt32(weibo.Trim().Length);
+            var weibo = textBox1.Text.Trim();
+            var widbolen = Convert.ToInt32(weibo.Length);
             // Length is checked on the trimmed text, so whitespace-only input is rejected, and the
             // trimmed text is what gets sent.
             if (widbolen <= 0)
@@ -35,7 +35,7 @@ namespace MyPaint
                 var sdkNE = new SdkNetEngine();
                 cmdUploadPic cmdSendMessage = new cmdUploadPic
                 {
-                    messageText = weibo.Trim(),
+                    messageText = weibo,
                     picPath = "HipHopPaintTemp.jpg",
                     acessToken=App.AccessToken
                 };              
