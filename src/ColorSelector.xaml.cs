@@ -17,7 +17,7 @@ namespace MyPaint
         /// </summary>
         private void LayoutRoot_Loaded(object sender, RoutedEventArgs e)
         {
-            sildOpacity.Value = ColorSettings.opacity;
+            slidOpacity.Value = ColorSettings.opacity;
             slidWidth.Value = ColorSettings.strokeThickness;
             colorPicker1.Color = ColorSettings.colour;
         }
@@ -28,12 +28,12 @@ namespace MyPaint
         /// </summary>
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            ColorSettings.opacity = sildOpacity.Value;
+            ColorSettings.opacity = slidOpacity.Value;
             ColorSettings.strokeThickness = slidWidth.Value;
             ColorSettings.colour = colorPicker1.Color;
             HideCS();
         }
-        private void btnCannel_Click(object sender, RoutedEventArgs e)
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
             HideCS();
         }

@@ -73,16 +73,16 @@ public class AppTests
         var app = Phone.Launch();
         Run(app, "tap 颜色");
         Assert.Equal(Visibility.Visible, Phone.Find(app, "colorSelector").Visibility);
-        Assert.Equal(ColorSettings.opacity, Find<Slider>(app, "sildOpacity").Value);
+        Assert.Equal(ColorSettings.opacity, Find<Slider>(app, "slidOpacity").Value);
         Assert.Equal(ColorSettings.strokeThickness, Find<Slider>(app, "slidWidth").Value);
         Assert.Equal(ColorSettings.colour, Find<ColorPicker>(app, "colorPicker1").Color);
 
-        Run(app, "set sildOpacity 0.5", "set slidWidth 12", "set colorPicker1 #FF102030", "tap btnOK");
+        Run(app, "set slidOpacity 0.5", "set slidWidth 12", "set colorPicker1 #FF102030", "tap btnOK");
         Assert.Equal(Visibility.Collapsed, Phone.Find(app, "colorSelector").Visibility);
         var chosen = (0.5, 12.0, Color.FromArgb(0xFF, 0x10, 0x20, 0x30));
         Assert.Equal(chosen, (ColorSettings.opacity, ColorSettings.strokeThickness, ColorSettings.colour));
 
-        Run(app, "tap 颜色", "set sildOpacity 0.1", "set slidWidth 3", "set colorPicker1 #FF000000", "tap btnCannel");
+        Run(app, "tap 颜色", "set slidOpacity 0.1", "set slidWidth 3", "set colorPicker1 #FF000000", "tap btnCancel");
         Assert.Equal(Visibility.Collapsed, Phone.Find(app, "colorSelector").Visibility);
         Assert.Equal(chosen, (ColorSettings.opacity, ColorSettings.strokeThickness, ColorSettings.colour));
     }
