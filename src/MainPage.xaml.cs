@@ -158,13 +158,13 @@ namespace MyPaint
             // Fixed name, deleted and rewritten on every share, so only the latest drawing is
             // kept. Quality is 85 here versus 100 for the photo library.
             string fileName = "HipHopPaintTemp.jpg";
-            using (var storgeFile = IsolatedStorageFile.GetUserStoreForApplication())
+            using (var storageFile = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                if (storgeFile.FileExists(fileName))
+                if (storageFile.FileExists(fileName))
                 {
-                    storgeFile.DeleteFile(fileName);
+                    storageFile.DeleteFile(fileName);
                 }
-                using (var stream = storgeFile.CreateFile(fileName))
+                using (var stream = storageFile.CreateFile(fileName))
                 {
                     bitMap.SaveJpeg(stream, bitMap.PixelWidth, bitMap.PixelHeight, 0, 85);
                 }
@@ -185,15 +185,15 @@ namespace MyPaint
                 // These callbacks are static on the SDK view and must be set before navigating.
                 // Each share replaces the previous ones.
                 WeiboSdk.PageViews.AuthenticationView.OAuth2VerifyCompleted = back;
-                WeiboSdk.PageViews.AuthenticationView.OBrowserCancelled = new EventHandler(cancleEvent);
+                WeiboSdk.PageViews.AuthenticationView.OBrowserCancelled = new EventHandler(cancelEvent);
                 this.NavigationService.Navigate(new Uri("/WeiboSdk;component/PageViews/AuthenticationView.xaml", UriKind.Relative));
             }
         }
 
         //================================Logic Part =========================================//
 
-        //微博验证cancle防范
-        private void cancleEvent(object sender, EventArgs e)
+        //微博验证cancel防范
+        private void cancelEvent(object sender, EventArgs e)
         {
             // Routed through the dispatcher so navigation happens on the UI thread whichever
             // thread raises the event.
@@ -203,7 +203,7 @@ namespace MyPaint
             });
         }
 
-        void VerifyBack(bool isSucess, SdkAuthError errCode, SdkAuth2Res response)
+        void VerifyBack(bool isSuccess, SdkAuthError errCode, SdkAuth2Res response)
         {
             if (errCode.errCode == SdkErrCode.Ok)
             {

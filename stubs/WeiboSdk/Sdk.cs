@@ -28,7 +28,7 @@ namespace WeiboSdk
         public string refleshToken;
     }
 
-    public delegate void OAuth2LoginBack(bool isSucess, SdkAuthError errCode, SdkAuth2Res response);
+    public delegate void OAuth2LoginBack(bool isSuccess, SdkAuthError errCode, SdkAuth2Res response);
 
     public enum SdkRequestType { SendMsg }
 
