@@ -20,13 +20,13 @@ namespace MyPaint
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             var weibo = textBox1.Text.Trim();
-            var widbolen = Convert.ToInt32(weibo.Length);
+            var weiboLength = weibo.Length;
             // Length is checked on the trimmed text, so whitespace-only input is rejected, and the
             // trimmed text is what gets sent.
-            if (widbolen <= 0)
+            if (weiboLength <= 0)
             {
                 MessageBox.Show("请保证您的微博包含有效信息。", "错误", MessageBoxButton.OK);
-            }else if (widbolen > 140)
+            }else if (weiboLength > 140)
             {
                 MessageBox.Show("微博信息量超出字符长度限制。", "错误", MessageBoxButton.OK);
             }
@@ -71,10 +71,10 @@ namespace MyPaint
         {
             BitmapImage bi1 = new BitmapImage();
             bi1.CreateOptions = BitmapCreateOptions.None;
-            using (IsolatedStorageFile isoStore2 = IsolatedStorageFile.GetUserStoreForApplication())
+            using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
             {
                 // FileMode.Open throws if the saved drawing is missing.
-                using (IsolatedStorageFileStream fileStream = isoStore2.OpenFile("HipHopPaintTemp.jpg", FileMode.Open, FileAccess.Read))
+                using (IsolatedStorageFileStream fileStream = isoStore.OpenFile("HipHopPaintTemp.jpg", FileMode.Open, FileAccess.Read))
                 {
                     bi1.SetSource(fileStream);
                 }
