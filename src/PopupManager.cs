@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace MyPaint
 {
     /// <summary>
-    /// Helpers for content hosted inside a PopupCotainer.
+    /// Helpers for content hosted inside a PopupContainer.
     /// </summary>
     public static class PopupManager
     {
@@ -34,8 +34,8 @@ namespace MyPaint
                     if (outerGrid != null)
                     {
                         // Exactly three Grid levels must sit between the content and the
-                        // container. Any other depth finds no PopupCotainer.
-                        var referencedPopup = outerGrid.Parent as PopupCotainer;
+                        // container. Any other depth finds no PopupContainer.
+                        var referencedPopup = outerGrid.Parent as PopupContainer;
                         if (referencedPopup != null)
                         {                            
                             referencedPopup.Close();                            

@@ -198,11 +198,11 @@ public class AppTests
     public void CloseMeAsPopupClosesTheContainerThreeGridsUpOnly()
     {
         var view = new TextBlock();
-        var container = new PopupCotainer { Content = new Grid { Children = { new Grid { Children = { new Grid { Children = { view } } } } } } };
+        var container = new PopupContainer { Content = new Grid { Children = { new Grid { Children = { new Grid { Children = { view } } } } } } };
         view.CloseMeAsPopup();
         Assert.Equal(Visibility.Collapsed, container.Visibility);
 
-        var shallower = new PopupCotainer { Content = new Grid { Children = { new Grid { Children = { view } } } } };
+        var shallower = new PopupContainer { Content = new Grid { Children = { new Grid { Children = { view } } } } };
         view.CloseMeAsPopup();
         Assert.Equal(Visibility.Visible, shallower.Visibility);
     }

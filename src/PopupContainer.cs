@@ -6,7 +6,7 @@ namespace MyPaint
     /// <summary>
     /// Hosts popup content; PopupManager.CloseMeAsPopup closes it from inside.
     /// </summary>
-    public class PopupCotainer : UserControl
+    public class PopupContainer : UserControl
     {
         public void Close()
         {
